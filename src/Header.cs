@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using static WpfAppUpdate.ComEnum;
+using WpfAppUpdate.ComEnum;
 
 namespace WpfAppUpdate
 {

@@ -80,7 +80,7 @@ namespace WpfAppUpdate.Model
         /// UpgradeType throws NullReferenceException, and text that is neither a member name nor a
         /// number throws ArgumentException.
         /// </summary>
-        public string UpgradeTypeName { get { return LanguageCache.ReadResxBystrKey(Common.EnumHelper<System.ComponentModel.DescriptionAttribute>.GetDescription((SendTypeEnum)Enum.Parse(typeof(SendTypeEnum), UpgradeType.ToString()))); } }
+        public string UpgradeTypeName { get { return LanguageCache.ReadResxBystrKey(global::Common.EnumHelper<System.ComponentModel.DescriptionAttribute>.GetDescription((SendTypeEnum)Enum.Parse(typeof(SendTypeEnum), UpgradeType.ToString()))); } }
         #endregion
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using WpfAppUpdate.Model;
+using WpfAppUpdate.Search.Models;
 using WpfAppUpdate.Transfer.Models;
 using WpfAppUpdate.Util;
 

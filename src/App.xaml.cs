@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace WpfAppUpdate
+{
+    public partial class App : Application
+    {
+    }
+}
