@@ -1,4 +1,5 @@
 using ComFun;
+using Common;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -115,6 +116,7 @@ namespace WpfAppUpdate
             mainWindowViewModel.LanguageIndex = 1;
 
             Header.localIp = mainWindowViewModel.CurrentIP;
+            cboLocalIP_DropDownOpened(cboLocalIP, EventArgs.Empty);
             httpUpgrade = new HttpUpgrade(Header.localIp, 8501);
             httpUpgrade.NotifyTransferProcessEvent += mainWindowViewModel.HttpUpgrade_NotifyTransferProcessEvent;
 
@@ -500,7 +502,11 @@ namespace WpfAppUpdate
 
         private void cboLocalIP_DropDownOpened(object sender, EventArgs e)
         {
-
+            //刷新本机IP列表时不触发切换，并保持选中当前IP
+            cboLocalIP.SelectionChanged -= cboLocalIP_SelectionChanged;
+            cboLocalIP.ItemsSource = LocalIPHelper.GetLocalIPString();
+            cboLocalIP.SelectedItem = mainWindowViewModel.CurrentIP;
+            cboLocalIP.SelectionChanged += cboLocalIP_SelectionChanged;
         }
         //select ip
         private void cboLocalIP_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -512,6 +518,7 @@ namespace WpfAppUpdate
                 return;
             }
             Header.localIp = ip;
+            mainWindowViewModel.CurrentIP = ip;
             if (httpUpgrade != null)
             {
                 httpUpgrade.Dispose();
@@ -575,6 +582,15 @@ namespace WpfAppUpdate
         private void DataGridLoadingRow(object sender, DataGridRowEventArgs e)
         {
 
+        }
+
+        private void txtPassword_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            //显示掩码时不改写明文
+            if (txtPassword.Text != MainWindowViewModel.Password)
+            {
+                MainWindowViewModel.RealPassword = txtPassword.Text;
+            }
         }
 
         private void CheckBoxCheckedPasswordView(object sender, RoutedEventArgs e)

@@ -19,6 +19,10 @@ namespace WpfAppUpdate.Server
         /// </summary>
         string localIp = null;
         /// <summary>
+        /// 监听端口
+        /// </summary>
+        int port;
+        /// <summary>
         /// 下载文件完整路径
         /// </summary>
         public string fwPath = null;
@@ -27,6 +31,8 @@ namespace WpfAppUpdate.Server
             listener = new HttpListener();
             listener.Prefixes.Add("http://" + ip + string.Format(":{0}/", port));
             localIp = ip;
+            this.port = port;
+            System.IO.Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "/update");
             listener.Start();
             listener.IgnoreWriteExceptions = true;//忽略写异常
             System.Threading.Thread th1 = new System.Threading.Thread(ListenerThread2);
@@ -40,7 +46,7 @@ namespace WpfAppUpdate.Server
         {
             get
             {
-                return "http://" + localIp + "/" + Convert.ToBase64String(Encoding.UTF8.GetBytes(System.IO.Path.GetFileName(fwPath)));
+                return "http://" + localIp + ":" + port + "/" + Uri.EscapeDataString(System.IO.Path.GetFileName(fwPath));
             }
         }
 
