@@ -126,6 +126,7 @@ namespace WpfAppUpdate
             send_Message.UpdateStopRequestEvent += mainWindowViewModel.SendMessage_UpdateStopRequestEvent;
             send_Message.ResourceFileStopRequestEvent += mainWindowViewModel.SendMessage_ResourceFileStopRequestEvent;         
             this.Loaded += MainWindow_Loaded;
+            this.Closed += (sender, e) => NotifyExit();
         }
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
