@@ -63,7 +63,7 @@ namespace WpfAppUpdate
 
         public static void Init()
         {
-            List<Model.DeviceTypeConfigModel> deviceTypeConfigModels = JsonConvert.DeserializeObject<List<Model.DeviceTypeConfigModel>>(File.ReadAllText("./Configuration/DeviceTypeConfig.json"));
+            List<Model.DeviceTypeConfigModel> deviceTypeConfigModels = JsonConvert.DeserializeObject<List<Model.DeviceTypeConfigModel>>(File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "/Configuration/DeviceTypeConfig.json"));
             var temp = new Dictionary<int, string>();
             foreach (var o in deviceTypeConfigModels)
             {

@@ -89,6 +89,8 @@ namespace WpfAppUpdate
             mainWindowViewModel.MainWindow = this;
             //获取MainWindowModel类型数据
             mainWindowModel = this.Resources["mainWindowModelData"] as MainWindowModel;
+            //默认语言，须在下拉列表填充前生效
+            mainWindowViewModel.LanguageIndex = 1;
 
             cboProgramSearchDeviceType.ItemsSource = Header.ConnectTypeEnumMarkList;
             cboProgramSearchDeviceType.Tag = Header.ConnectTypeEnumMarkList;
@@ -113,7 +115,6 @@ namespace WpfAppUpdate
 
             //默认配置
             myTabControl.SelectedIndex = 1;
-            mainWindowViewModel.LanguageIndex = 1;
 
             Header.localIp = mainWindowViewModel.CurrentIP;
             cboLocalIP_DropDownOpened(cboLocalIP, EventArgs.Empty);

@@ -44,8 +44,8 @@ namespace WpfAppUpdate
             cancelOption = new object[1];
             this.message = message;
             this.note = note;
-            progress1.Maximum = max;
-            progress1.Minimum = min;
+            progress1.Maximum = 100;//Progress 为百分比
+            progress1.Minimum = 0;
             viewModel.Title = message.ToString();
             viewModel.Note = note;
             viewModel.ProgressMaximum = max;

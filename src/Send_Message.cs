@@ -841,6 +841,9 @@ namespace WpfAppUpdate
             vsUdpResource.Dispose();
             vsUdpResource.Dispose();
             threadUdpReceiveResource.Abort();
+
+            timer.Stop();
+            threadUdpSend.Abort();
         }
         #endregion
     }

@@ -1,3 +1,4 @@
+using System.IO;
 using WpfAppUpdate.ComEnum;
 using WpfAppUpdate.Model;
 using Xunit;
@@ -13,7 +14,10 @@ namespace WpfAppUpdate.Tests
         public void Header_lists_come_from_the_shipped_config_and_follow_the_language()
         {
             Header.LanguageType = LanguageTypeEnum.EN_US;
-            Header.Init();
+            string startFolder = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            try { Header.Init(); }
+            finally { Directory.SetCurrentDirectory(startFolder); }
             Assert.Equal(7, Header.ConnectTypeEnumMarkList.Count);
             Assert.Equal("H-OS18", Header.ConnectTypeEnumMarkDc[(int)DeviceTypeEnum.H_OS18]);
             Assert.Equal("Fail", Header.SendResultEnumMarkDc[(int)SendResultEnum.Fail]);
