@@ -420,7 +420,8 @@ namespace WpfAppUpdate
                 DataGridRow rowData = (DataGridRow)myDataGrid.ItemContainerGenerator.ContainerFromIndex(i);
                 if (rowData == null)
                 {
-                    break;
+                    ((DeviceInfo)myDataGrid.Items[i]).IsCheck = true;//虚拟化未生成的行直接选中数据
+                    continue;
                 }
                 FrameworkElement checkBoxColumn = myDataGrid.Columns[0].GetCellContent(rowData) as FrameworkElement;
                 //从0列里获取复选框控件
@@ -450,7 +451,8 @@ namespace WpfAppUpdate
                 DataGridRow rowData = (DataGridRow)myDataGrid.ItemContainerGenerator.ContainerFromIndex(i);
                 if (rowData == null)
                 {
-                    break;
+                    ((DeviceInfo)myDataGrid.Items[i]).IsCheck = false;//虚拟化未生成的行直接取消数据
+                    continue;
                 }
                 FrameworkElement checkBoxColumn = myDataGrid.Columns[0].GetCellContent(rowData) as FrameworkElement;
                 CancelVisualChild(checkBoxColumn);
@@ -515,7 +517,7 @@ namespace WpfAppUpdate
         {
             ComboBox? cbo = sender as ComboBox;
             string? ip = cbo.SelectedItem as string;
-            if (ip.Equals(mainWindowViewModel.CurrentIP))
+            if (ip == null || ip.Equals(mainWindowViewModel.CurrentIP))
             {
                 return;
             }
@@ -618,7 +620,7 @@ namespace WpfAppUpdate
         {
             string? url = ConfigurationManager.AppSettings["Hyperlink"];
             LanguageToWebTypeEnum languageToWebType = (LanguageToWebTypeEnum)Header.LanguageType;
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(string.Format("{0}lang={1}", url, languageToWebType)));
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(string.Format("{0}lang={1}", url, languageToWebType)) { UseShellExecute = true });
         }
     }
 }

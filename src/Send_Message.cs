@@ -457,7 +457,7 @@ namespace WpfAppUpdate
                         remoteIP = remoteHost,
                         port = this.port
                     };
-                    RevInfoQueue.Add(mesInfo);//收到的消息写入接收队列
+                    lock (RevInfoQueue) RevInfoQueue.Add(mesInfo);//收到的消息写入接收队列
                     autoreset.Set();
                 }
                 catch (SocketException sex)
@@ -507,7 +507,7 @@ namespace WpfAppUpdate
                         port = this.portResource
 
                     };
-                    RevInfoQueue.Add(mesInfo);//收到的消息写入接收队列
+                    lock (RevInfoQueue) RevInfoQueue.Add(mesInfo);//收到的消息写入接收队列
                     autoreset.Set();
                 }
                 catch (SocketException sex)
@@ -718,7 +718,7 @@ namespace WpfAppUpdate
                                 file_RevInfoQueue.Add(tmp);
                             }
                         }
-                        RevInfoQueue.RemoveAt(0);
+                        lock (RevInfoQueue) RevInfoQueue.RemoveAt(0);
                     }
                 }
             }
@@ -844,6 +844,7 @@ namespace WpfAppUpdate
 
             timer.Stop();
             threadUdpSend.Abort();
+            DealRevMesInfo.Abort();
         }
         #endregion
     }

@@ -60,7 +60,7 @@ namespace WpfAppUpdate.ComEnum
         [Description("lang2023030167")] Ringtone = 15,
         [Description("lang2023040601")] DevConfig = 16,
         [Description("lang2023040602")] SmarthomeConfig = 17,
-        [Description("lang2023040602")] Theme=18,
+        [Description("lang2023040603")] Theme=18,
         [Description("lang2023062601")] NameList=19,
     }
 

@@ -17,7 +17,7 @@ namespace WpfAppUpdate.Common
             {
                 int newWidth = maxWidth;
                 int newHeight = maxHeight;
-                Bitmap bitmap = new Bitmap(imgPhoto, newWidth, newHeight);
+                using Bitmap bitmap = new Bitmap(imgPhoto, newWidth, newHeight);
                 imgPhoto.Dispose();//释放资源
                 bitmap.Save(NewFilePath, ImageFormat.Jpeg);
                 succeed = true;
@@ -87,16 +87,13 @@ namespace WpfAppUpdate.Common
                 {
                     int resolutionWidth = Convert.ToInt32(resoulutionItem.Split('*')[0].Trim());
                     int resolutionHeight = Convert.ToInt32(resoulutionItem.Split('*')[1].Trim());
-                    if (resolutionWidth > maxResolutionWidth)
+                    if (resolutionWidth * resolutionHeight > maxResolutionWidth * maxResolutionHeight)
                     {
                         maxResolutionWidth = resolutionWidth;
-                    }
-                    if(resolutionHeight > maxResolutionHeight)
-                    {
                         maxResolutionHeight = resolutionHeight;
                     }
                 }
-                var imgPhoto = Image.FromFile(iniPath);
+                using var imgPhoto = Image.FromFile(iniPath);
                 string newFilePath = iniPath;
                 if (imgPhoto.Width != maxResolutionWidth || imgPhoto.Height != maxResolutionHeight)
                 {
@@ -105,7 +102,7 @@ namespace WpfAppUpdate.Common
                     //压缩后新的图片路径
                     var newPhotopath = $@"{AppDomain.CurrentDomain.BaseDirectory}\update\{newFileName}";
                     //压缩图片
-                    GetImageThumb(imgPhoto, newPhotopath, maxResolutionWidth, maxResolutionHeight);
+                    GetImageThumb(imgPhoto, newPhotopath, maxResolutionWidth, maxResolutionHeight).Dispose();
                     newFilePath = newPhotopath;
                     fileInfoItem.fileName = newFileName;
                 }

@@ -36,6 +36,8 @@ namespace WpfAppUpdate.Common
                             DeleteUploadOaFolder(f);
                         }
                     }
+                    //删除文件夹本身
+                    Directory.Delete(folderPath);
                 }
             }
             catch (Exception ex)

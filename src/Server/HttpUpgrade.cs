@@ -143,14 +143,14 @@ namespace WpfAppUpdate.Server
 
 
         /// <summary>
-        /// 将请求路径解析为update目录下的文件完整路径，不在该目录下时返回null
+        /// 将请求路径解析为update目录下的文件完整路径，不在该目录下或文件不存在时返回null
         /// </summary>
         private static string ResolveUpdateFilePath(string rawUrl)
         {
             string baseDir = System.IO.Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + "/update");
             string fullPath = System.IO.Path.GetFullPath(baseDir + rawUrl);
             string basePrefix = baseDir.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
-            if (!fullPath.StartsWith(basePrefix, StringComparison.OrdinalIgnoreCase))
+            if (!fullPath.StartsWith(basePrefix, StringComparison.OrdinalIgnoreCase) || !System.IO.File.Exists(fullPath))
             {
                 return null;
             }

@@ -18,14 +18,14 @@ namespace WpfAppUpdate.Tests
         }
 
         [Fact]
-        public void DeleteUploadOaFolder_leaves_no_file_in_the_tree()
+        public void DeleteUploadOaFolder_removes_the_whole_tree()
         {
             string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tree");
             Directory.CreateDirectory(Path.Combine(folder, "sub"));
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
             File.WriteAllText(Path.Combine(folder, "sub", "b.txt"), "b");
             FileHelper.DeleteUploadOaFolder(folder);
-            Assert.Empty(Directory.GetFiles(folder, "*", SearchOption.AllDirectories));
+            Assert.False(Directory.Exists(folder));
         }
     }
 }

@@ -4,7 +4,9 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Common;
+using Newtonsoft.Json;
 using WpfAppUpdate.Model;
+using WpfAppUpdate.Transfer.Models;
 using Xunit;
 
 namespace WpfAppUpdate.Tests
@@ -19,6 +21,13 @@ namespace WpfAppUpdate.Tests
             Assert.Equal(new object[] { "192.168.1.5", "d1", "1234", true }, new object[] { copy.IP, copy.DeviceId, copy.OldPassword, copy.IsCheck });
             copy.IP = "192.168.1.6";
             Assert.Equal("192.168.1.5", device.IP);
+        }
+
+        [Fact]
+        public void Reply_result_code_reads_as_the_member_of_its_status()
+        {
+            var reply = JsonConvert.DeserializeObject<BaseResp<object>>("{\"payload\":{\"resultCode\":500}}");
+            Assert.Equal(EnumResultCode.Code_500, reply.payload.resultCode);
         }
 
         [Fact]

@@ -20,23 +20,23 @@ namespace WpfAppUpdate.Transfer.Models
         /// <summary>
         /// 禁止访问 (传输通道写入失败 | 传输通道状态故障)
         /// </summary>
-        Code_403 = 402,
+        Code_403 = 403,
         /// <summary>
         /// 找不到资源或者数据 (找不到传输通道)
         /// </summary>
-        Code_404 = 403,
+        Code_404 = 404,
         /// <summary>
         /// 请求超时 (请求档传输任务已结束)
         /// </summary>
-        Code_408 = 404,
+        Code_408 = 408,
         /// <summary>
         /// 请求实体太大 (数据包尺寸太大)
         /// </summary>
-        Code_413 = 405,
+        Code_413 = 413,
         /// <summary>
         /// 内部服务器错误 (内部服务器错误 | 传输通道读取失败 | 会话对象为空 | 未知的传输请求 | 传输通道故障)
         /// </summary>
-        Code_500 = 406
+        Code_500 = 500
     }
     /// <summary>
     /// UpdateRequest 接口返回 Result 枚举
