@@ -63,9 +63,6 @@ namespace WpfAppUpdate
 
         Thread threadUdpReceive;
         Thread threadUdpSend;
-        #region 重新补充的接口方法
-
-#pragma warning disable 0067
         Thread threadUdpReceiveResource;
         private UdpClient vsUdp;
         private UdpClient vsUdpResource;
@@ -73,7 +70,6 @@ namespace WpfAppUpdate
         //处理从底层收到的数据消息.并产生消息事件.
         public void Revtask_deal(MesInfo revmsg)
         {
-            int num = revmsg.data.Length;
             string mybuff = Encoding.UTF8.GetString(revmsg.data);
 
             LogWrite.Add_log_common("收到IP为" + revmsg.remoteIP.PadLeft(15) + " " + revmsg.port.ToString().PadLeft(3) + "的数据:" + mybuff);
@@ -157,7 +153,6 @@ namespace WpfAppUpdate
                 }
             }
         }
-    #endregion
         #region 各个命令
         
         public class myobject
@@ -387,7 +382,7 @@ namespace WpfAppUpdate
 
             sendmessage = this;
 
-            threadUdpReceiveResource = new Thread(UdpReceive2);//资源包传输管道
+            threadUdpReceiveResource = new Thread(UdpReceiveResource);//资源包传输管道
             threadUdpReceiveResource.IsBackground = true;
             threadUdpReceiveResource.Priority = ThreadPriority.AboveNormal;
             threadUdpReceiveResource.Start();
@@ -405,7 +400,7 @@ namespace WpfAppUpdate
             threadUdpReceive.Priority = ThreadPriority.AboveNormal;
             threadUdpReceive.Start();
 
-            threadUdpReceiveResource = new Thread(UdpReceive2);//资源包传输管道
+            threadUdpReceiveResource = new Thread(UdpReceiveResource);//资源包传输管道
             threadUdpReceiveResource.IsBackground = true;
             threadUdpReceiveResource.Priority = ThreadPriority.AboveNormal;
             threadUdpReceiveResource.Start();
@@ -427,7 +422,6 @@ namespace WpfAppUpdate
         private void UdpReceive()
         {
             string remoteHost = "";
-            byte[] userCode = new Byte[4];
             byte[] receiveBytes;
             IPEndPoint iep1 = new IPEndPoint(IPAddress.Any, this.port);
 
@@ -473,10 +467,9 @@ namespace WpfAppUpdate
         }
 
         // 【底层】UDP数据接收2
-        private void UdpReceive2()
+        private void UdpReceiveResource()
         {
             string remoteHost = "";
-            byte[] userCode = new Byte[4];
             byte[] receiveBytes;
             IPEndPoint iep2 = new IPEndPoint(IPAddress.Any, this.portResource);
 
@@ -799,7 +792,7 @@ namespace WpfAppUpdate
                 }
             }
         }
-        public int Search_upd_buf_index(string search_string)
+        public int Search_udp_buf_index(string search_string)
         {
             lock (udp_buff_lock)
             {
@@ -834,11 +827,9 @@ namespace WpfAppUpdate
             LogWrite.Add_log_common($"【Dispose】UDP已经被释放");
             vsUdp.Close();
             vsUdp.Dispose();
-            vsUdp.Dispose();
             threadUdpReceive.Abort();
 
             vsUdpResource.Close();
-            vsUdpResource.Dispose();
             vsUdpResource.Dispose();
             threadUdpReceiveResource.Abort();
 

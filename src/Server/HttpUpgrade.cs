@@ -35,8 +35,8 @@ namespace WpfAppUpdate.Server
             System.IO.Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "/update");
             listener.Start();
             listener.IgnoreWriteExceptions = true;//忽略写异常
-            System.Threading.Thread th1 = new System.Threading.Thread(ListenerThread2);
-            th1.Start();
+            System.Threading.Thread listenerThread = new System.Threading.Thread(BufferedListenerThread);
+            listenerThread.Start();
 
         }
         /// <summary>
@@ -109,7 +109,7 @@ namespace WpfAppUpdate.Server
                     {
                         HttpListenerContext context2 = o as HttpListenerContext;
 
-                        var req = (o as HttpListenerContext).Request;
+                        var req = context2.Request;
 
                         string rawUrl = System.Web.HttpUtility.UrlDecode(req.RawUrl);
                         string token = req.Headers["token"];
@@ -165,7 +165,7 @@ namespace WpfAppUpdate.Server
         /// <summary>
         /// 缓冲方式下载文件
         /// </summary>
-        void ListenerThread2()
+        void BufferedListenerThread()
         {
             System.Threading.Thread.CurrentThread.IsBackground = true;
             while (true)
@@ -179,7 +179,7 @@ namespace WpfAppUpdate.Server
                     {
                         var context2 = o as HttpListenerContext;
 
-                        var req = (o as HttpListenerContext).Request;
+                        var req = context2.Request;
 
                         string rawUrl = System.Web.HttpUtility.UrlDecode(req.RawUrl);
                         string token = req.Headers["token"];
@@ -209,10 +209,10 @@ namespace WpfAppUpdate.Server
                                     response.OutputStream.Write(my_buffer, 0, byteNum);
                                     response.OutputStream.Flush();
                                     actSending += readCount;
-                                    LogWrite.Add_log_common("文件已传输:" + ((actSending).ToString().PadLeft(10)) + ",文件总大小:" + (fs.Length).ToString().PadLeft(10));
+                                    LogWrite.Add_log_common("文件已传输:" + actSending.ToString().PadLeft(10) + ",文件总大小:" + fs.Length.ToString().PadLeft(10));
                                     if (NotifyTransferProcessEvent != null && !string.IsNullOrEmpty(token))
                                     {
-                                        NotifyTransferProcessEvent((token), (int)fs.Length, actSending);
+                                        NotifyTransferProcessEvent(token, (int)fs.Length, actSending);
                                     }
                                 }
                                 int lastLength = (int)fs.Length - actSending;
@@ -223,11 +223,11 @@ namespace WpfAppUpdate.Server
 
                                 actSending += lastLength;
 
-                                LogWrite.Add_log_common("文件已传输:" + ((actSending).ToString().PadLeft(10)) + ",文件总大小:" + (fs.Length).ToString().PadLeft(10));
+                                LogWrite.Add_log_common("文件已传输:" + actSending.ToString().PadLeft(10) + ",文件总大小:" + fs.Length.ToString().PadLeft(10));
 
                                 if (NotifyTransferProcessEvent != null && !string.IsNullOrEmpty(token))
                                 {
-                                    NotifyTransferProcessEvent((token), (int)fs.Length, actSending);
+                                    NotifyTransferProcessEvent(token, (int)fs.Length, actSending);
                                 }
 
                             }
@@ -242,10 +242,10 @@ namespace WpfAppUpdate.Server
 
                                 response.OutputStream.Write(my_buffer, 0, (int)fs.Length);
                                 response.OutputStream.Flush();
-                                LogWrite.Add_log_common("文件已传输:" + ((fs.Length).ToString().PadLeft(10)) + ",文件总大小:" + (fs.Length).ToString().PadLeft(10));
+                                LogWrite.Add_log_common("文件已传输:" + fs.Length.ToString().PadLeft(10) + ",文件总大小:" + fs.Length.ToString().PadLeft(10));
                                 if (NotifyTransferProcessEvent != null && !string.IsNullOrEmpty(token))
                                 {
-                                    NotifyTransferProcessEvent((token), (int)fs.Length, (int)fs.Length);
+                                    NotifyTransferProcessEvent(token, (int)fs.Length, (int)fs.Length);
                                 }
 
 
