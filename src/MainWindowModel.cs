@@ -9,8 +9,6 @@
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 using System.Windows;
-using System.Xml.Schema;
-using Newtonsoft.Json.Linq;
 
 namespace WpfAppUpdate
 {
@@ -159,9 +157,8 @@ namespace WpfAppUpdate
             set
             {
                 // Null or empty input skips validation and is stored as-is, which is how the MAC
-                // filter gets cleared. On a string, ToString returns the same string, so this test
-                // amounts to IsNullOrEmpty(value).
-                if (!string.IsNullOrEmpty(value?.ToString()))
+                // filter gets cleared.
+                if (!string.IsNullOrEmpty(value))
                 {
                     // Matches one or more ASCII letters; because it is only ever applied to single
                     // characters, it effectively tests whether one character is A–Z or a–z. A new
@@ -169,14 +166,14 @@ namespace WpfAppUpdate
                     Regex reg = new Regex(@"^[A-Za-z]+$");//大小写字母正则
                     // Walks the input one character at a time; value cannot be null here because
                     // of the check above.
-                    for (int i = 0; i < value?.Length; i++)
+                    for (int i = 0; i < value.Length; i++)
                     {
                         // Substring(i, 1) gives a one-character string, so both the regex and
                         // short.TryParse see a single character.
-                        string str15 = value.Substring(i, 1);//每次取一个字符，用于判断是否为字母或数字
-                        short a15;//声明16位有符号数
+                        string character = value.Substring(i, 1);//每次取一个字符，用于判断是否为字母或数字
+                        short number;//声明16位有符号数
                         //是大小写字母则可以，是数字则可以
-                        if (str15?.ToString() != ":") //不是冒号的时候做验证
+                        if (character != ":") //不是冒号的时候做验证
                         {
                             // A character passes if it is a letter or parses as a short, which for
                             // one character means a digit 0–9. Colons are skipped before this
@@ -184,7 +181,7 @@ namespace WpfAppUpdate
                             // fails at '-', because "-" alone does not parse. Any letter passes,
                             // including ones like 'G', and the length and colon positions are not
                             // checked.
-                            if (!reg.IsMatch(str15?.ToString()) && !short.TryParse(str15, out a15))//既不是字母也不能转换为数字则为特殊字符
+                            if (!reg.IsMatch(character) && !short.TryParse(character, out number))//既不是字母也不能转换为数字则为特殊字符
                             {
                                 // Replacing value with an empty string means the later assignment
                                 // stores "" and notifies, so the bound box is cleared rather than

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Drawing;
 using System.Drawing.Imaging;
-using WpfAppUpdate.Common;
 using WpfAppUpdate.Transfer.Models;
 using WpfAppUpdate.Util;
 
@@ -15,14 +14,12 @@ namespace WpfAppUpdate.Common
             bool succeed = false;
             try
             {
-                int newWidth = maxWidth;
-                int newHeight = maxHeight;
-                using Bitmap bitmap = new Bitmap(imgPhoto, newWidth, newHeight);
+                using Bitmap bitmap = new Bitmap(imgPhoto, maxWidth, maxHeight);
                 imgPhoto.Dispose();//释放资源
                 bitmap.Save(NewFilePath, ImageFormat.Jpeg);
                 succeed = true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return succeed;
             }
@@ -41,7 +38,6 @@ namespace WpfAppUpdate.Common
                 Image img = new Bitmap(width, height);
                 using (Graphics g = Graphics.FromImage(img))
                 {
-                    g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
                     g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                     g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                     g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
@@ -52,7 +48,6 @@ namespace WpfAppUpdate.Common
                         new Rectangle(0, 0, sourceImg.Width, sourceImg.Height),
                         GraphicsUnit.Pixel
                         );
-                    g.Dispose();
                 }
                 img.Save(NewFilePath, ImageFormat.Jpeg);
                 return img;
@@ -73,9 +68,9 @@ namespace WpfAppUpdate.Common
                 var resources = resultResourceQueryResp.payload.data.resources.Where(w => w != null && w.fileType == sendTypeEnum).FirstOrDefault();
                 int maxResolutionWidth = 0;
                 int maxResolutionHeight = 0;
-                FileInfoItem newResourcesItem = new FileInfoItem();
+                FileInfoItem newResourcesItem;
                 //分辨率为空，则不验证直接发送
-                if (resources == null || resources?.condition.resolution == "0" || resources?.condition.resolution == null)
+                if (resources == null || resources.condition.resolution == "0" || resources.condition.resolution == null)
                 {
                     newResourcesItem = FileHelper.FileMd5(iniPath);
                     fileInfoItem.fileMD5 = newResourcesItem.fileMD5;
@@ -83,10 +78,10 @@ namespace WpfAppUpdate.Common
                     return fileInfoItem;
                 }
 
-                foreach (var resoulutionItem in resources.condition.resolution.Split(','))
+                foreach (var resolutionItem in resources.condition.resolution.Split(','))
                 {
-                    int resolutionWidth = Convert.ToInt32(resoulutionItem.Split('*')[0].Trim());
-                    int resolutionHeight = Convert.ToInt32(resoulutionItem.Split('*')[1].Trim());
+                    int resolutionWidth = Convert.ToInt32(resolutionItem.Split('*')[0].Trim());
+                    int resolutionHeight = Convert.ToInt32(resolutionItem.Split('*')[1].Trim());
                     if (resolutionWidth * resolutionHeight > maxResolutionWidth * maxResolutionHeight)
                     {
                         maxResolutionWidth = resolutionWidth;
