@@ -90,7 +90,7 @@ namespace WpfAppUpdate
             //获取MainWindowModel类型数据
             mainWindowModel = this.Resources["mainWindowModelData"] as MainWindowModel;
             //默认语言，须在下拉列表填充前生效
-            mainWindowViewModel.LanguageIndex = 1;
+            mainWindowViewModel.LanguageIndex = (int)LanguageTypeEnum.ZH_CN;
 
             cboProgramSearchDeviceType.ItemsSource = Header.ConnectTypeEnumMarkList;
             cboProgramSearchDeviceType.Tag = Header.ConnectTypeEnumMarkList;
@@ -181,37 +181,37 @@ namespace WpfAppUpdate
             switch (tabItemSelectedIndex)
             {
                 //地址簿
-                case 0:
+                case (int)ResourceUpdateTypeEnum.AddressBook:
                     AddresBookAllCheckBox();
                     break;
                 //开机logo
-                case 1:
+                case (int)ResourceUpdateTypeEnum.Logo:
                     LogoAllCheckBox();
                     break;
                 //开机画面
-                case 2:
+                case (int)ResourceUpdateTypeEnum.StartScreen:
                     StartScreenAllCheckBox();
                     break;
                 //屏保
-                case 3:
+                case (int)ResourceUpdateTypeEnum.ScreenSaver:
                     ScreenSaverAllCheckBox();
                     break;
                 //壁纸
-                case 4:
+                case (int)ResourceUpdateTypeEnum.Wallpaper:
                     WallpaperAllCheckBox();
                     break;
                 //响铃
-                case 5:
+                case (int)ResourceUpdateTypeEnum.Bell:
                     BellAllCheckBox();
                     break;
                 //Config
-                case 6:
+                case (int)ResourceUpdateTypeEnum.ConfigFile:
                     ConfigFileAllCheckBox();
                     break;
-                case 7:
+                case (int)ResourceUpdateTypeEnum.SmartHomeConfigFile:
                     SmartHomeConfigFileAllCheckBox();
                     break;
-                case 8:
+                case (int)ResourceUpdateTypeEnum.EuphonyNameList:
                     NameListAllCheckBox();
                     break;
             }
@@ -332,15 +332,15 @@ namespace WpfAppUpdate
         }
 
         /// <summary>
-        /// config文件：config涉及的页面
+        /// 智能家居config文件涉及的页面
         /// </summary>
         private void SmartHomeConfigFileAllCheckBox()
         {
-            CheckBox? ConfigFileAllCheckBox = GetVisualChild<CheckBox>(SmartHomeConfigFileDataGrid, v => v.Name == "SmartHomeConfigFileAllCheckBox");
+            CheckBox? SmartHomeConfigFileAllCheckBox = GetVisualChild<CheckBox>(SmartHomeConfigFileDataGrid, v => v.Name == "SmartHomeConfigFileAllCheckBox");
             isNotAllClicl = true;
-            if (ConfigFileAllCheckBox != null && tabItemSelectedIndex == (int)ResourceUpdateTypeEnum.SmartHomeConfigFile)
+            if (SmartHomeConfigFileAllCheckBox != null && tabItemSelectedIndex == (int)ResourceUpdateTypeEnum.SmartHomeConfigFile)
             {
-                ConfigFileAllCheckBox.IsChecked = dataGridCheckedCount == mydg.Items.Count;
+                SmartHomeConfigFileAllCheckBox.IsChecked = dataGridCheckedCount == mydg.Items.Count;
             }
         }
         /// <summary>

@@ -141,7 +141,7 @@ namespace WpfAppUpdate
         {
             viewModel.Progress = v * 100 / viewModel.ProgressMaximum;
         }
-        public void setProgressMaximumgress(int max)
+        public void setProgressMaximum(int max)
         {
             viewModel.ProgressMaximum = max;
         }

@@ -15,7 +15,7 @@ namespace WpfAppUpdate.ComEnum
         [Description("SO001")]
         SO001 = 5,
         [Description("H-OS22")]
-        H_S22 = 6,
+        H_OS22 = 6,
         [Description("S7")]
         S7 = 7
     }
@@ -26,7 +26,7 @@ namespace WpfAppUpdate.ComEnum
         [Description("简体中文")] ZH_CN = 1,
         [Description("繁体中文")] ZH_TW = 2,
         [Description("Italiano")] IT_IT = 3,
-        [Description("Español")] RU_RU = 4,
+        [Description("Español")] ES_ES = 4,
         [Description("Français")] FR_FR = 5,
         [Description("Deutsch")] DE_DE = 6,
         [Description("עברית ")] HE_IL = 7

@@ -10,7 +10,6 @@ using System;
 using System.ComponentModel;
 using WpfAppUpdate.ComEnum;
 using WpfAppUpdate.Util;
-using System.Timers;
 using Newtonsoft.Json;
 
 namespace WpfAppUpdate.Model
@@ -80,7 +79,7 @@ namespace WpfAppUpdate.Model
         /// UpgradeType throws NullReferenceException, and text that is neither a member name nor a
         /// number throws ArgumentException.
         /// </summary>
-        public string UpgradeTypeName { get { return LanguageCache.ReadResxBystrKey(global::Common.EnumHelper<System.ComponentModel.DescriptionAttribute>.GetDescription((SendTypeEnum)Enum.Parse(typeof(SendTypeEnum), UpgradeType.ToString()))); } }
+        public string UpgradeTypeName { get { return LanguageCache.ReadResxBystrKey(EnumHelper<DescriptionAttribute>.GetDescription((SendTypeEnum)Enum.Parse(typeof(SendTypeEnum), UpgradeType.ToString()))); } }
         #endregion
 
         public event PropertyChangedEventHandler PropertyChanged;
