@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 
 namespace WpfAppUpdate.Util
 {
@@ -12,7 +13,12 @@ namespace WpfAppUpdate.Util
         {
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder);
             Directory.CreateDirectory(path);
-            File.AppendAllText(Path.Combine(path, DateTime.Now.ToString("yyyy-MM-dd") + ".log"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + log + Environment.NewLine);
+            // 共享读写打开:被中止的线程留下的句柄不会挡住下一行
+            using (FileStream stream = new FileStream(Path.Combine(path, DateTime.Now.ToString("yyyy-MM-dd") + ".log"), FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+            using (StreamWriter writer = new StreamWriter(stream, new UTF8Encoding(false)))
+            {
+                writer.Write(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + log + Environment.NewLine);
+            }
         }
     }
 }
